@@ -1,0 +1,16 @@
+using Microsoft.Xna.Framework.Graphics;
+
+namespace brainsss
+{
+    /// <summary>
+    /// Shoots like a soldier, standing still.
+    /// </summary>
+    public class Turret : ShootingObject
+    {
+        public Turret()
+        {
+            hpLeft = hpMax = 1;
+            texture = TheGame.instance.Content.Load<Texture2D>("turret");
+        }
+    }
+}
