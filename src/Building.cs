@@ -7,7 +7,7 @@ namespace brainsss
     {
         public bool isEmpty;
         /// <summary>
-        /// Sized from the texture; it starts at the building's own position.
+        /// Sized from the texture, relative to the building's position.
         /// </summary>
         public Rectangle collisionBox;
 
