@@ -12,7 +12,7 @@ namespace brainsss
         public HpBar hpBar;
         public bool isDead;
         public bool isTurnedRight;
-        public bool isIdle = true;
+        public bool isIdle;
         public bool isMoving;
 
         /// <summary>

@@ -12,7 +12,6 @@ namespace brainsss
         public Civil(int number)
         {
             textureNumber = number;
-            hpLeft = hpMax = 1;
             texture = TheGame.instance.Content.Load<Texture2D>("Civil/Civil" + number);
         }
     }

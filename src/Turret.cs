@@ -9,7 +9,6 @@ namespace brainsss
     {
         public Turret()
         {
-            hpLeft = hpMax = 1;
             texture = TheGame.instance.Content.Load<Texture2D>("turret");
         }
     }
