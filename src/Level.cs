@@ -237,15 +237,11 @@ namespace brainsss
 
         public void SaveLevel(string levelName)
         {
-            // Any failure is swallowed. FileMode.Create has already emptied an existing file by
-            // then, so it can be left partly written.
+            // A failure goes on to the caller. The file is opened only once the document is built,
+            // so a failure while building leaves an existing file as it was.
+            FileStream stream = null;
             try
             {
-                // Writes go four directories up from the working directory into the content
-                // project, while loads read "Content/Levels". A saved level is only picked up once
-                // the content is built again.
-                FileStream stream = new FileStream("../../../../brainsssContent/Levels/" + levelName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
-
                 XDocument level = new XDocument(
                     new XElement("level")
                  );
@@ -376,12 +372,15 @@ namespace brainsss
                     level.Root.Add(element3);
                 }
 
+                // Writes go four directories up from the working directory into the content
+                // project, while loads read "Content/Levels". A saved level is only picked up once
+                // the content is built again.
+                stream = new FileStream("../../../../brainsssContent/Levels/" + levelName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
                 level.Save(stream);
-                stream.Close();
             }
-            catch (Exception)
+            finally
             {
-
+                if (stream != null) stream.Close();
             }
         }
 
