@@ -19,7 +19,7 @@ namespace brainsss
         private MouseState mouseState;
         private Texture2D texture = TheGame.instance.Content.Load<Texture2D>("cross");
         private int timeLeft = 10;
-        private int iVal = 1;
+        private int nextNodeNumber = 1;
         private bool wasClicked = false;
         private bool wasPressed = false;
         private bool wereAddedFromXML = false;
@@ -78,7 +78,7 @@ namespace brainsss
                 {
                     NodeBuilder newNode = new NodeBuilder();
                     newNode.position = node.position;
-                    newNode.number = iVal++;
+                    newNode.number = nextNodeNumber++;
                     NodeBuilders.Add(newNode);
                     foreach (Node n in node.neighbours)
                     {
@@ -111,7 +111,7 @@ namespace brainsss
                     newNode.position.X = mouseState.X;
                     newNode.position.Y = mouseState.Y;
                     newNode.position = TheGame.instance.PositionFixer(newNode.position);
-                    newNode.number = iVal++;
+                    newNode.number = nextNodeNumber++;
                     NodeBuilders.Add(newNode);
                     // The file is rewritten after every added node and every added edge.
                     SaveToXML("level" + TheGame.instance.actualLevel.ToString());
@@ -212,8 +212,8 @@ namespace brainsss
                 {
                     // Edges store 1-based node numbers, so a number is turned into a list index by
                     // subtracting 1. For example, edge (3,5) draws from NodeBuilders[2] to
-                    // NodeBuilders[4]. This only holds while numbers come from iVal, which starts
-                    // at 1, in the same order nodes are added to NodeBuilders.
+                    // NodeBuilders[4]. This only holds while numbers come from nextNodeNumber, which
+                    // starts at 1, in the same order nodes are added to NodeBuilders.
                     LineBatch.DrawLine(TheGame.instance.spriteBatch, Color.Red, NodeBuilders[(int)edge.X - 1].position, NodeBuilders[(int)edge.Y - 1].position,0f);
                 }
                 TheGame.instance.spriteBatch.End();
