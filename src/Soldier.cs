@@ -25,7 +25,7 @@ namespace brainsss
 
         public int textureNumber = 1;
         private Texture2D exclamationMark = TheGame.instance.Content.Load<Texture2D>("Soldier/Soldier1/!!");
-        private Color exclamationMarkColor = new Color(255, 255, 255);
+        private Color exclamationMarkColor = Color.White;
 
         public Soldier() : base()
         {
